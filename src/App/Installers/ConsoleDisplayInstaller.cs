@@ -14,7 +14,7 @@ namespace TalreLin.School.App.Installers
         /// This injection is not optional, so EnvironmentSettings must already be bound. Outside
         /// dev, the serialized console flags are left unchanged.
         /// </summary>
-        [Zenject.Inject] private EnvironmentSettings environmentSettings;
+        [Inject] private EnvironmentSettings environmentSettings;
 
         [SerializeField] private ConsoleDisplay console;
 

@@ -56,7 +56,7 @@ namespace TalreLin.School.Hub.ScreenCreation
 			sandboxListTrigger.gameObject.SetActive(config.displayStartedLabs);
 			
 			IViewInstantiator startedInstantiator = new HierarchicalViewInstantiator();
-			startedInstantiator.Init(instantiator, startedSandboxesListContainer, startedSandboxesListScrollRect);
+			startedInstantiator.Init(this.instantiator, startedSandboxesListContainer, startedSandboxesListScrollRect);
 
 			// The default list is flat and uses a simple instantiator. The started list is grouped
 			// and needs the hierarchical one.
