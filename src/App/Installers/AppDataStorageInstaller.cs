@@ -43,6 +43,7 @@ namespace TalreLin.School.App.Installers
 
             Container.Bind<IFullDataStorage>().FromInstance(appFileStorage);
             Container.Bind<IFullDataStorage>().WithId("App").FromInstance(appFileStorage);
+            Container.Bind<IFullDataStorage>().WithId("Profile").FromInstance(new FileBaseStorageWithId(new ObjectFileStorer(serializer, Path.Combine(Application.persistentDataPath, "data", "profile.json"), false), "Profile"));
             Container.Bind<IDataStorage>().FromInstance(appFileStorage);
 
             // Each consumer listed below gets the same instance that is bound under the id "App".

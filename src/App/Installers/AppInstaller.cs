@@ -297,6 +297,7 @@ namespace TalreLin.School.App.Installers
             Container.QueueForInject(tagIconBundle);
 
             Container.Bind<DemoManager>().AsSingle();
+            Container.Bind<UserSession.UserTeacherPlaySessionManager>().AsSingle();
 
             Container.BindInterfacesTo<TalreLin.School.Localization.Bridge.ThreadLocaleHandler>().AsSingle();
             Container.BindInterfacesTo<TalreLin.School.Localization.Bridge.SoundLocaleHandler>().AsSingle();

@@ -276,7 +276,7 @@ namespace TalreLin.School.Hub.Digipad
 
         public void VerifyCode()
         {
-
+            bool teacherCode = isTeacherCode; // read before SetProfCode(false) clears it
             // Stays true only when no code matched; analytics reports the opposite as right_code.
             bool shouldAnalyse = true;
 
@@ -304,7 +304,7 @@ namespace TalreLin.School.Hub.Digipad
                         m_sessionHubManager.CheckIntermediateAccess(this.status.Status, session);
 
                         this.status.LastOpenedChapterID = session.Theme.Chapter.Index;
-                        this.status.LastOpenedThemeInChapterID = session.Theme.Chapter.Index;
+                        this.status.LastOpenedThemeInChapterID = session.Theme.Index;
                         this.status.LastOpenedSessionInThemeID = session.Index;
                         // The scroll position is saved before the scenery is refreshed.
                         this.status.MainScroll = sceneryLinker.SavablePosition;
@@ -338,7 +338,7 @@ namespace TalreLin.School.Hub.Digipad
             }
 
             // Every attempt is logged, whether it succeeds or fails.
-            analytics.LogEvent("Verify Banana Code", new Dictionary<string, object>() { { "right_code", !shouldAnalyse }, { "teacher_code", isTeacherCode } });
+            analytics.LogEvent("Verify Banana Code", new Dictionary<string, object>() { { "right_code", !shouldAnalyse }, { "teacher_code", teacherCode } });
         }
 
         public void Hide( float speedMultiplicator = 1 )

@@ -96,7 +96,7 @@ namespace TalreLin.School.Hub.ScreenCreation
 		{
 			allSandboxInDefaultConfigList.Create(SandboxUtility.GetLabScreenSandboxActivityInfos(resourceLoader));
 			
-			StartCoroutine(UpdateResizingAtEndOfFrame(startedSandboxesListContainer.gameObject, defaultSandboxesListScrollRect, status.AllSandboxInDefaultConfigListScroll));
+			StartCoroutine(UpdateResizingAtEndOfFrame(defaultSandboxesListContainer.gameObject, defaultSandboxesListScrollRect, status.AllSandboxInDefaultConfigListScroll));
 		}
 
 		public void ConstructStartedSandboxList()

@@ -43,6 +43,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
 
         State state;
         int levelStepIndex;
+        Level.Level playedLevel;
 
         /// <summary>
         /// Reads the saved level index from the injected profile storage.
@@ -124,6 +125,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
         IEnumerator LevelPlaySession(Level.Level level) {
             // Always starts from step 0, so a replay after a loss runs the whole level again.
             levelStepIndex = 0;
+            playedLevel = level;
             LevelStep levelStep = level.GetStep(levelStepIndex);
 
             SoundMgr.PlaySoundOnCam(settings.audioSpawnHearts, 0.4f, false);
@@ -150,7 +152,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
 
                 // These handlers are added for each step and removed after it, so they never stack
                 // across steps. Keep these lines matched with the removals below and in
-                // BackToMainMenuAnimation.
+                // BackToMainMenuAnimation and OnLevelStepLost.
                 cardLineManager.OnCardRefused += OnCardRefused;
                 cardLineManager.OnPlaySessionWin += OnLevelStepWon;
                 cardLineManager.OnPlaySessionLost += OnLevelStepLost;
@@ -179,7 +181,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
 
             // Reached only after the last step. Progress is saved before the completion animation,
             // so leaving during it keeps the unlock.
-            state.levelIndex++;
+            state.levelIndex = Mathf.Max(state.levelIndex, levelBundle.levels.IndexOf(level) + 1);
             Save();
 
             yield return levelViewSystem.CompleteLevelAnimation(level);
@@ -194,7 +196,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
         /// by wrong cards keeps the hearts as they are.
         /// </summary>
         IEnumerator OnLevelStepLost() {
-            Level.Level level = levelBundle.GetLevel(state.levelIndex);
+            Level.Level level = playedLevel;
 
             if(level.GetStep(levelStepIndex).IsTimed && !cardLineManager.PlayerHasTimeLeft) {
                 SoundMgr.PlaySoundOnCam(settings.audioLose, 0.4f, false);

@@ -29,7 +29,7 @@ namespace TalreLin.School.Stickers.Views.Movable
 
         private void Start()
         {
-            SetMovable(movable);
+            Movable held = movable; movable = null; SetMovable(held);
         }
 
         /// <summary>

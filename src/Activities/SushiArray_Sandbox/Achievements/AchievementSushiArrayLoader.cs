@@ -1,0 +1,6 @@
+namespace TalreLin.School.Activities.SushiArray_Sandbox.Achievements
+{
+    public class AchievementSushiArrayLoader
+    {
+    }
+}

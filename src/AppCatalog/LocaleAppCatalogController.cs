@@ -1,0 +1,6 @@
+namespace TalreLin.School.AppCatalog
+{
+    public class LocaleAppCatalogController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalreLin.School.Books
+{
+    public class BookInfoBundleStorer
+    {
+    }
+}

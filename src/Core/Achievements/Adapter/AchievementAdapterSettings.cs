@@ -1,0 +1,9 @@
+using System;
+
+namespace TalreLin.School.Core.Achievements.Adapter
+{
+    [Serializable]
+    public class AchievementAdapterSettings
+    {
+    }
+}

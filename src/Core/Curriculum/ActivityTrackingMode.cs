@@ -1,0 +1,4 @@
+namespace TalreLin.School.Core.Curriculum
+{
+    public enum ActivityTrackingMode { Enabled, Disabled }
+}

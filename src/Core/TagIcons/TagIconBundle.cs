@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TalreLin.School.Core.TagIcons
+{
+    public class TagIconBundle : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalreLin.School.Core.Tools.AlgoCode.Views
+{
+    public interface IAlgoCodeNodeView
+    {
+    }
+}

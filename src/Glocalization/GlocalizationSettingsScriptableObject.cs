@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TalreLin.School.Glocalization
+{
+    public class GlocalizationSettingsScriptableObject : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TalreLin.School.Graphics
+{
+    public class ColorBundle : ScriptableObject
+    {
+    }
+}

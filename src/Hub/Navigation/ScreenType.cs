@@ -1,0 +1,4 @@
+namespace TalreLin.School.Hub.Navigation
+{
+    public enum ScreenType { Main, SessionBasic, StartedSessions, AllUsedQuizzesInLD, DefaultSandboxes, StartedSandboxes }
+}

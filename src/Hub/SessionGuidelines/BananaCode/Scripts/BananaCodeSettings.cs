@@ -1,0 +1,9 @@
+using System;
+
+namespace TalreLin.School.Hub.SessionGuidelines.BananaCode.Scripts
+{
+    [Serializable]
+    public class BananaCodeSettings
+    {
+    }
+}

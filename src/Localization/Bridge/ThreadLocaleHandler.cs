@@ -1,0 +1,6 @@
+namespace TalreLin.School.Localization.Bridge
+{
+    public class ThreadLocaleHandler
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalreLin.School.Localization
+{
+    public class SchoolProfileLocaleManager
+    {
+    }
+}

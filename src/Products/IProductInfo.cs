@@ -1,0 +1,6 @@
+namespace TalreLin.School.Products
+{
+    public interface IProductInfo
+    {
+    }
+}

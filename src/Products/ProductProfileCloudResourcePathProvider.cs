@@ -1,0 +1,8 @@
+using Ralvania.Profiles.Synchronization;
+
+namespace TalreLin.School.Products
+{
+    public class ProductProfileCloudResourcePathProvider : IProfileCloudResourcePathProvider
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalreLin.School.Profiles.Metadata
+{
+    public class ProductProfileMetadataStorer
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalreLin.School.Profiles.Sessions
+{
+    public interface IProductProfileSession
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Ralvania.Profiles.Session;
+
+namespace TalreLin.School.Profiles.Sessions
+{
+    public class ProductProfileSessionManager : IProfileSessionManager
+    {
+    }
+}

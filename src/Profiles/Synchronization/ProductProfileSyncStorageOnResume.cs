@@ -1,0 +1,11 @@
+using TalreLin.AccountServices.Profiles.Synchronization.Triggers;
+
+namespace TalreLin.School.Profiles.Synchronization
+{
+    public class ProductProfileSyncStorageOnResume : ProfileSyncStorageOnResume
+    {
+        public ProductProfileSyncStorageOnResume(Settings settings) : base(settings)
+        {
+        }
+    }
+}

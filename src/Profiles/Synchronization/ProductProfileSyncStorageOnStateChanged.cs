@@ -1,0 +1,8 @@
+using Ralvania.Synchronization;
+
+namespace TalreLin.School.Profiles.Synchronization
+{
+    public class ProductProfileSyncStorageOnStateChanged : ISynchronizationTrigger
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace TalreLin.School.Reports
+{
+    public class ActivityReportManager
+    {
+        [Serializable]
+        public class Settings
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TalreLin.School.Storage
+{
+    [Serializable]
+    public class AppModel
+    {
+        public int launchCount;
+    }
+}

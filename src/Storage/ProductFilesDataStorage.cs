@@ -1,0 +1,6 @@
+namespace TalreLin.School.Storage
+{
+    public class ProductFilesDataStorage
+    {
+    }
+}

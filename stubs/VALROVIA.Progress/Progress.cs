@@ -1,0 +1,7 @@
+// Stands in for the maker's progress library: the namespace the app imports.
+namespace VALROVIA.Progress
+{
+    public class ProgressManager
+    {
+    }
+}
