@@ -128,8 +128,6 @@ namespace UnityEngine
         int frame;
         float until;
 
-        internal bool Has(IEnumerator e) => stack.Contains(e);
-
         internal bool Ready(bool end)
         {
             if (wait is WaitForEndOfFrame) return end && (Time.frameCount > frame || !inEnd);
@@ -138,7 +136,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time + 1e-4f >= until;
                 case Coroutine c: return c.done;
-                case AsyncOperation a: return a.isDone;
                 default: return Time.frameCount > frame;
             }
         }
@@ -164,11 +161,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
+    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
@@ -186,5 +179,4 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
-
 }

@@ -13,9 +13,8 @@ namespace Zenject
         public Func<DiContainer, Type, InjectContext, object> Method;
         public bool Single;
         public bool Copy;
-        public bool NonLazy;
         public List<TypeValuePair> Args;
-        public Type[] Into;
+        public Type Into;
         public bool Made;
         public object Instance;
 
@@ -41,12 +40,7 @@ namespace Zenject
         /// <summary>Only for injection into T or a subclass of it.</summary>
         public ConditionCopyNonLazyBinder WhenInjectedInto<T>()
         {
-            return WhenInjectedInto(typeof(T));
-        }
-
-        public ConditionCopyNonLazyBinder WhenInjectedInto(params Type[] targets)
-        {
-            binding.Into = targets;
+            binding.Into = typeof(T);
             return this;
         }
 
@@ -54,12 +48,6 @@ namespace Zenject
         public ConditionCopyNonLazyBinder CopyIntoAllSubContainers()
         {
             binding.Copy = true;
-            return this;
-        }
-
-        public ConditionCopyNonLazyBinder NonLazy()
-        {
-            binding.NonLazy = true;
             return this;
         }
     }
@@ -116,11 +104,6 @@ namespace Zenject
         {
             binding.Single = true;
             return this;
-        }
-
-        public ConcreteIdBinderGeneric<TContract> AsCached()
-        {
-            return AsSingle();
         }
 
         public ConcreteIdBinderGeneric<TContract> AsTransient()

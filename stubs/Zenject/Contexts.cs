@@ -10,7 +10,7 @@ namespace Zenject
     /// <summary>
     /// Run: a new container (its parent given by the context), each installer injected then installed
     /// in list order (mono installers, then scriptable ones), every other behaviour of the context's
-    /// objects injected, then queued instances, NonLazy bindings and IInitializables. This component
+    /// objects injected, then queued instances and IInitializables. This component
     /// ticks the container's ITickables each Update, ILateTickables each LateUpdate, and disposes its
     /// IDisposables when destroyed.
     /// </summary>

@@ -15,6 +15,7 @@ namespace Zenject
     public class DiContainer : IInstantiator
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private const BindingFlags Unwrapped = BindingFlags.DoNotWrapExceptions;
         private readonly DiContainer parent;
         private readonly List<Binding> bindings = new List<Binding>();
         private readonly Dictionary<Type, object> singles = new Dictionary<Type, object>();
@@ -126,7 +127,7 @@ namespace Zenject
             for (DiContainer c = this; c != null; c = c.parent)
             {
                 List<Binding> found = c.bindings.Where(b => Equals(b.Id, context.Identifier) && b.Contracts.Contains(item)).ToList();
-                List<Binding> matches = found.Where(b => b.Into != null && context.ObjectType != null && b.Into.Any(t => t.IsAssignableFrom(context.ObjectType))).ToList();
+                List<Binding> matches = found.Where(b => b.Into != null && context.ObjectType != null && b.Into.IsAssignableFrom(context.ObjectType)).ToList();
                 if (matches.Count == 0)
                 {
                     matches = found.Where(b => b.Into == null).ToList();
@@ -201,10 +202,9 @@ namespace Zenject
         private object Value(Type type, InjectAttributeBase attribute, bool optional, Type into, List<TypeValuePair> args, out bool found)
         {
             TypeValuePair arg = args.FirstOrDefault(a => type.IsAssignableFrom(a.Type));
-            found = true;
-            if (arg != null)
+            found = args.Remove(arg);
+            if (found)
             {
-                args.Remove(arg);
                 return arg.Value;
             }
             var context = new InjectContext(this, type, attribute?.Id, into, optional);
@@ -239,7 +239,7 @@ namespace Zenject
                 throw new ZenjectException("Unable to construct '" + type + "'");
             }
             var args = new List<TypeValuePair>(extraArgs ?? new List<TypeValuePair>());
-            object instance = constructor.Invoke(Parameters(constructor, type, args));
+            object instance = constructor.Invoke(Unwrapped, null, Parameters(constructor, type, args), null);
             InjectMembers(instance, args);
             if (args.Count > 0)
             {
@@ -285,7 +285,7 @@ namespace Zenject
                     }
                     else
                     {
-                        property.SetValue(instance, value);
+                        property.SetValue(instance, value, Unwrapped, null, null, null);
                     }
                 }
             }
@@ -293,7 +293,7 @@ namespace Zenject
             {
                 foreach (MethodInfo method in t.GetMethods(Members).Where(m => m.IsDefined(typeof(InjectAttributeBase))))
                 {
-                    method.Invoke(instance, Parameters(method, into, args));
+                    method.Invoke(instance, Unwrapped, null, Parameters(method, into, args), null);
                 }
             }
         }
@@ -341,17 +341,13 @@ namespace Zenject
             }
         }
 
-        /// <summary>Context start: queued instances injected, NonLazy bindings built, then this container's lifecycle objects.</summary>
+        /// <summary>Context start: queued instances injected, then this container's lifecycle objects.</summary>
         internal void Start(List<IInitializable> initializables, List<ITickable> tickables, List<ILateTickable> lateTickables, List<IDisposable> disposables)
         {
             foreach (object instance in queued.ToList())
             {
                 queued.Remove(instance);
                 Inject(instance);
-            }
-            foreach (Binding b in bindings.Where(b => b.NonLazy && b.Into == null).ToList())
-            {
-                Build(b, b.Contracts[0], new InjectContext(this, b.Contracts[0], b.Id));
             }
             initializables.AddRange(Local<IInitializable>());
             tickables.AddRange(Local<ITickable>());

@@ -93,16 +93,12 @@ namespace Zenject
         void LateTick();
     }
 
-    public interface IFactory
-    {
-    }
-
-    public interface IFactory<TParam1, TValue> : IFactory
+    public interface IFactory<TParam1, TValue>
     {
         TValue Create(TParam1 param1);
     }
 
-    public interface IFactory<TParam1, TParam2, TValue> : IFactory
+    public interface IFactory<TParam1, TParam2, TValue>
     {
         TValue Create(TParam1 param1, TParam2 param2);
     }

@@ -67,7 +67,7 @@ namespace TalreLin.School.Hub.ScreenCreation
 				StatusInfo.FromPath.AllSandboxInDefaultConfigList, () => status.AllSandboxInDefaultConfigListScroll = defaultSandboxesListScrollRect.verticalNormalizedPosition);
 
 			startedSandbox = new StartedSandbox(activityManager, startedInstantiator, settings,
-				StatusInfo.FromPath.StartedSandboxList, () => status.StartedSandboxListScroll = startedSessionListScrollRect.verticalNormalizedPosition);
+				StatusInfo.FromPath.StartedSandboxList, () => status.StartedSandboxListScroll = startedSandboxesListScrollRect.verticalNormalizedPosition);
 			
 			InitTriggers();
 		}

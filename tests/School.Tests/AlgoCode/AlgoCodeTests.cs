@@ -52,10 +52,12 @@ namespace School.Tests.AlgoCode
             return log.Lines;
         }
 
+        // The scene run as the program does, so Test's async Start ends before the test (xunit waits for it).
         private static AlgoCodeView Scene()
         {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "algocode-" + Guid.NewGuid()));
             AlgoCodeScene.Build();
-            EngineLoop.Frame();
+            EngineLoop.RunUntilIdle();
             return GameObject.Find("Code").GetComponent<AlgoCodeView>();
         }
 

@@ -213,6 +213,10 @@ namespace TalreLin.School.Activities.CardLine.Game {
                 yield return timer.DestroyAnimation(0.5f, false);
             }
 
+            cardLineManager.OnCardRefused -= OnCardRefused;
+            cardLineManager.OnPlaySessionWin -= OnLevelStepWon;
+            cardLineManager.OnPlaySessionLost -= OnLevelStepLost;
+            cardLineManager.OnPlaySessionComplete -= OnLevelStepComplete;
             // Stops the coroutines running on this component, including the current
             // LevelPlaySession, before replaying the level from step 0.
             StopAllCoroutines();
