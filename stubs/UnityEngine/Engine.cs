@@ -136,7 +136,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public void Play() => Console.WriteLine("Audio: " + (clip != null ? clip.name : "(no clip)") + " on " + name);
-        public void Stop() { }
     }
 
     public struct AnimatorStateInfo { }

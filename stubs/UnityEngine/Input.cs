@@ -17,15 +17,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector3 mouse;
-        internal static bool held, pressed, released;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static void EndFrame() { pressed = released = false; keys.Clear(); }
-        internal static void Clear() { EndFrame(); held = false; mouse = Vector3.zero; }
+        internal static void EndFrame() => keys.Clear();
+        internal static void Clear() { EndFrame(); mouse = Vector3.zero; }
 
         public static Vector3 mousePosition => mouse;
-        public static bool GetMouseButton(int b) => b == 0 && held;
-        public static bool GetMouseButtonDown(int b) => b == 0 && pressed;
-        public static bool GetMouseButtonUp(int b) => b == 0 && released;
         public static bool GetKeyDown(KeyCode k) => keys.Contains(k);
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => throw new ArgumentException("Index out of bounds.");
@@ -96,7 +92,6 @@ namespace UnityEngine
         {
             Vector2 p = ScreenPoint(target);
             Input.mouse = p;
-            Input.held = Input.pressed = true;
             var e = new PointerEventData(EventSystem.current) { position = p, clickCount = clickCount };
             press = Handler<IPointerDownHandler>(target);
             if (press != null) Send<IPointerDownHandler>(press, h => h.OnPointerDown(e));
@@ -106,8 +101,6 @@ namespace UnityEngine
 
         static void Release(GameObject target, PointerEventData e, GameObject press, bool click)
         {
-            Input.held = false;
-            Input.released = true;
             if (press != null)
             {
                 Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));

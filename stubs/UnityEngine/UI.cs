@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         [SerializeField] internal List<Delegate> calls = new List<Delegate>();
         protected void Add(Delegate d) => calls.Add(d);
         protected void Remove(Delegate d) => calls.Remove(d);
-        public void RemoveAllListeners() => calls.Clear();
     }
 
     [Serializable]
