@@ -152,7 +152,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.Start(this, routine);
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.routines) if (c.owner == this) c.done = true; }
     }
 

@@ -56,7 +56,6 @@ namespace UnityEngine
             up.kids.Insert(Mathf.Clamp(i, 0, up.kids.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public bool IsChildOf(Transform p) => this == p || (up != null && up.IsChildOf(p));
         public Transform Find(string n)
         {
