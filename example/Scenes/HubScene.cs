@@ -14,7 +14,8 @@ namespace Example
     // The hub. "magnifier" shows the digipad; key0..key9 type a code: a session code (4 digits, checked at once:
     // 1234, 2468, 4217, 5555 in the curriculum) or, after "teacher", the teacher code then "validate". The teacher
     // code is the one the "App" store keeps (persistent data/app.json, key "TeacherMode", json {"code":N}).
-    // "back" goes back; "drag Map X Y" scrolls the map (it sits at 400,300).
+    // "back" goes back; "drag Map X Y" scrolls the map (it sits at 400,300). "slate", a lab card under "labs" and
+    // "stickers" load their scene; "started" lists the labs launched so far.
     public static class HubScene
     {
         public static void Build()
@@ -77,7 +78,6 @@ namespace Example
                 .Set("ZeroPacksState", Txt("noPacks", stickers, "no packs").transform).Set("MultiplePacksState", packs.transform)
                 .Set("rotatingBackground", Make("spin", stickers).transform).Set("text", Txt("count", packs))
                 .Set("rotationSpeed", 5f).Set("packCount", 3);
-            stickerZone.Click += () => Debug.Log("Sticker zone clicked");
 
             GameObject session = Make("Session", screens);
             SessionHubManager sessionHub = session.AddComponent<SessionHubManager>().Set("title", Txt("title", session))
@@ -112,9 +112,9 @@ namespace Example
                 .Set("slateTrigger", slate).Set("sandboxListTrigger", labs)
                 .Set("startedSandboxesListContainer", startedScroll.content).Set("startedSandboxesListScrollRect", startedScroll)
                 .Set("defaultSandboxesListContainer", labScroll.content).Set("defaultSandboxesListScrollRect", labScroll);
-            started.onClick.AddListener(() => navigator.ChangeScreen(ScreenType.StartedSandboxes, -1, sandboxList.ConstructStartedSandboxList));
             HubManager hubManager = hub.AddComponent<HubManager>().Set("digicodeManager", digicode).Set("map", map)
-                .Set("quizListManager", quizList).Set("sandboxListManager", sandboxList);
+                .Set("quizListManager", quizList).Set("sandboxListManager", sandboxList)
+                .Set("navigator", navigator).Set("startedSandboxesButton", started).Set("stickerZoneButton", stickerZone);
 
             GameObject context = Make("Context");
             SceneContext scene = context.AddComponent<SceneContext>();

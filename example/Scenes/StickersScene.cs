@@ -12,7 +12,8 @@ namespace Example
 {
     // The stickers desk: the root desk "Desk" (16 x 9 units, the whole screen of 1920 x 1080 pixels) holds
     // Star (tracked), Moon and the nested desk "Box" (6 x 6 units at screen 1392,540) with Sun; the worm's eye
-    // follows the pointer. "drag Star 1392 540" drops Star into Box; "path" prints Star's tracked path.
+    // follows the pointer. "drag Star 1392 540" drops Star into Box; "path" prints Star's tracked path;
+    // "move Star 300 300" sends Star there from code.
     public static class StickersScene
     {
         public static void Build()
@@ -45,9 +46,17 @@ namespace Example
             new GameObject("SceneContext").AddComponent<SceneContext>().Run();
         }
 
-        // path: Star's tracked path (count, first and last sample).
+        // path: Star's tracked path (count, first and last sample). move NAME X Y: the sticker heads for screen point X, Y.
         public static bool Command(string[] words)
         {
+            if (words[0] == "move")
+            {
+                Vector3 at = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                Movable movable = GameObject.Find(words[1]).GetComponent<Movable>();
+                movable.SetTarget(Camera.main.ScreenToWorldPoint(at));
+                EngineLoop.WhenReady(() => !movable.Moving, () => { }); // frames run until the sticker gets there
+                return true;
+            }
             if (words[0] != "path") return false;
             var path = GameObject.Find("Star").GetComponent<MovableTracker>().TrackPositions;
             Console.WriteLine("Star path: " + path.Count + " points" + (path.Count == 0 ? "" : ", from " + Point(path.First()) + " to " + Point(path.Last())));

@@ -2,6 +2,7 @@ using System;
 using TalreLin.School.Core.Curriculum;
 using TalreLin.School.Core.Progression;
 using TalreLin.School.Hub.ScreenCreation;
+using TalreLin.Zenject.SceneContextHierarchy;
 using UnityEngine;
 using Zenject;
 
@@ -12,13 +13,15 @@ namespace TalreLin.School.Hub
     {
         [Inject] private HubPresset presets = null;
         [Inject] private ProgressionStatusManager progression = null;
+        [Inject] private ISceneContextLoader sceneContextLoader = null;
 
-        /// <summary>A tracked activity has progress from its launch on.</summary>
+        /// <summary>A tracked activity has progress from its launch on. The activity's scene bears its name.</summary>
         public void LaunchActivity(IActivityInfo activity, StatusInfo.FromPath from)
         {
             Debug.Log("Launch " + activity.FullyQualifiedName() + " from " + from);
             if (activity.TrackingMode != ActivityTrackingMode.Disabled)
                 progression.AddProgression(activity.FullyQualifiedName());
+            sceneContextLoader.LoadSceneAsync(activity.Name);
         }
 
         public RectTransform InstantiateActivityCard(RectTransform container, IActivityInfo activity, IViewInstantiator instantiator, StatusInfo.FromPath from, Action<CardConfigurator> configure, Action onExit)

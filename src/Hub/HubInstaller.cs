@@ -1,6 +1,7 @@
 using TalreLin.School.Core.Curriculum;
 using TalreLin.School.Core.Progression;
 using TalreLin.School.Products;
+using TalreLin.Zenject.SceneContextHierarchy;
 using UnityEngine;
 using Zenject;
 
@@ -23,6 +24,7 @@ namespace TalreLin.School.Hub
             Container.Bind<ActivityViewManager>().AsSingle();
             Container.BindInstance(hubManager);
             Container.Bind<IProductResourceLoader>().To<ProductResourceLoader>().AsSingle();
+            Container.Bind<ISceneContextLoader>().To<SceneContextLoader>().FromResolve();
         }
     }
 }

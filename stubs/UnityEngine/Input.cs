@@ -64,24 +64,24 @@ namespace UnityEngine
             for (int s = 1; s <= steps; s++)
             {
                 Vector2 p = Vector2.Lerp(start, screenPoint, s / (float)steps);
+                // The drag begins where the pointer was pressed, so what it drags keeps its grab point.
+                if (drag != null && s == 1)
+                {
+                    Send<IBeginDragHandler>(drag, h => h.OnBeginDrag(e));
+                    if (press != drag)
+                    {
+                        if (press != null) Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
+                        press = null;
+                    }
+                }
                 e.delta = p - e.position;
                 e.position = p;
                 Input.mouse = p;
-                if (drag != null)
-                {
-                    if (s == 1)
-                    {
-                        Send<IBeginDragHandler>(drag, h => h.OnBeginDrag(e));
-                        if (press != drag)
-                        {
-                            if (press != null) Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
-                            press = null;
-                        }
-                    }
-                    Send<IDragHandler>(drag, h => h.OnDrag(e));
-                }
+                if (drag != null) Send<IDragHandler>(drag, h => h.OnDrag(e));
                 EngineLoop.Frame();
             }
+            // The finger rests at the end point before it lifts, long enough for what it drags to get there.
+            for (int r = 0; r < 15; r++) EngineLoop.Frame();
             e.delta = Vector2.zero;
             Release(target, e, press, true);
             if (drag != null) Send<IEndDragHandler>(drag, h => h.OnEndDrag(e));

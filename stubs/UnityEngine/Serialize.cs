@@ -253,7 +253,7 @@ namespace UnityEngine
             foreach (Component c in g.comps)
                 switch (c)
                 {
-                    case UI.Text x: sb.Append(" \"" + x.text + "\""); break;
+                    case UI.Text x when x.enabled: sb.Append(" \"" + x.text + "\""); break;
                     case UI.Image x:
                         sb.Append(" [image" + (x.enabled ? "" : " off") + (x.sprite != null ? " " + x.sprite.name : "") + (x.color != Color.white ? " " + x.color : "") + "]");
                         break;

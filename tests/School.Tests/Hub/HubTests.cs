@@ -102,12 +102,14 @@ namespace School.Tests.Hub
             DiContainer hub = Start();
             Click("slate");
             Assert.Contains("Launch Gym_Slate_Sandbox.Default from Main", log.ToString());
+            Assert.Contains("Scene: load Gym_Slate_Sandbox", log.ToString());
             EngineInput.Click(GameObject.Find("labs"));
             Probe probe = GameObject.Find("LabListItems").AddComponent<Probe>();
             EngineLoop.RunUntilIdle();
             Assert.Equal(1, probe.disabled);
             Assert.Equal(new[] { "Gym_Numberline_Sandbox", "Gym_SushiArray_Sandbox", "Gym_GeometryBoard_Sandbox" }, Children("LabListItems"));
             Click("Gym_SushiArray_Sandbox");
+            Assert.Contains("Scene: load Gym_SushiArray_Sandbox", log.ToString());
             Click("back");
             Click("started");
             Assert.Equal(new[] { "Gym_SushiArray_Sandbox" }, Children("StartedListItems"));
@@ -139,16 +141,14 @@ namespace School.Tests.Hub
         }
 
         [Fact]
-        public void StickerZoneButtonShowsItsCountAndReportsClicks()
+        public void StickerZoneButtonShowsItsCountAndOpensTheStickerZone()
         {
             Start();
             StickerZoneButton button = GameObject.Find("stickers").GetComponent<StickerZoneButton>();
-            int clicks = 0;
-            button.Click += () => clicks++;
             Assert.Equal("3", Text("count"));
             Assert.Null(GameObject.Find("noPacks"));
             Click("stickers");
-            Assert.Equal(1, clicks);
+            Assert.Contains("Scene: load ScStickerZone", log.ToString());
             button.SetPackCount(0);
             Assert.NotNull(GameObject.Find("noPacks"));
             Assert.Null(GameObject.Find("packs"));

@@ -53,8 +53,7 @@ namespace School.Tests.Stickers
             Log(Get<Movable>("Moon"));
             Drag("Moon", -2, -1);
             Assert.Equal(new[] { "begin", "move", "drag end", "end" }, log);
-            Assert.InRange(At("Moon").position.x, -2.7f, -2f);
-            Assert.Equal(-1f, At("Moon").position.y, 2);
+            Near(-2, -1, "Moon");
         }
 
         [Fact]
@@ -83,7 +82,7 @@ namespace School.Tests.Stickers
             Get<Container>("Box").onElementRollIn += (c, e, p) => hover = e.GetComponent<MovableScaler>().GetOriginalScale();
             desk.onElementRemoved += (c, e) => log.Add(e.name + " left " + c.name);
             desk.onElementAdded += (c, e) => log.Add(e.name + " joined " + c.name);
-            Drag("Star", 4, 0);
+            Drag("Star", 1.5f, 0); // lifted just inside Box's left edge
             Assert.Equal(0.5f, hover);
             Assert.Equal("BoxItems", At("Star").parent.name);
             Assert.Equal(0.5f, At("Star").localScale.x);
