@@ -67,9 +67,9 @@ namespace Example
             }
         }
 
-        private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+        internal static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-        private static GameObject Find(string name) =>
+        internal static GameObject Find(string name) =>
             GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
     }
 }

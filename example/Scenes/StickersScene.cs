@@ -51,9 +51,8 @@ namespace Example
         {
             if (words[0] == "move")
             {
-                Vector3 at = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
-                Movable movable = GameObject.Find(words[1]).GetComponent<Movable>();
-                movable.SetTarget(Camera.main.ScreenToWorldPoint(at));
+                Movable movable = Program.Find(words[1]).GetComponent<Movable>();
+                movable.SetTarget(Camera.main.ScreenToWorldPoint(new Vector3(Program.Number(words[2]), Program.Number(words[3]))));
                 EngineLoop.WhenReady(() => !movable.Moving, () => { }); // frames run until the sticker gets there
                 return true;
             }
