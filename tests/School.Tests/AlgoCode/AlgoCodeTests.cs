@@ -153,6 +153,11 @@ namespace School.Tests.AlgoCode
             view.SetCode("Do(Set(Up, 5, 6), Set(7), Repeat(2, 3, Even(1)), DebugLog(3, 4))");
             EngineLoop.Frame();
             Assert.Equal("Set(arrow-up = 5 6) Set(7 = ) Repeat(2 | 3 Even(1)) DebugLog(3 4)", Shape(view.ActionContainer));
+
+            // Names with no view definition get no block, and the rest still builds.
+            view.SetCode("Do(Jump(1), Move(Down), DebugLog(2))");
+            EngineLoop.Frame();
+            Assert.Equal("Move() DebugLog(2)", Shape(view.ActionContainer));
         }
 
         [Fact]
@@ -162,6 +167,7 @@ namespace School.Tests.AlgoCode
             AlgoCodeView view = Scene();
             var blocks = view.GetComponentsInChildren<AlgoCodeActionCompositeView>();
             Assert.Equal(new[] { "Repeat", "If" }, blocks.Select(b => b.TokenText));
+            Assert.Equal(new IAlgoCodeNodeView[] { view, blocks[0] }, blocks.Select(b => b.Parent));
             Assert.Equal(new[] { new Vector2Int(1, 5), new Vector2Int(1, 2) }, blocks.Select(b => b.GetComponent<GridElement>().Size));
             Assert.Equal(new[] { 4, 1 }, blocks.Select(b => b.ActionContainer.GetComponent<DynamicGridLayout>().Rows));
             Assert.Equal(7, view.GetRecursiveActionCount());

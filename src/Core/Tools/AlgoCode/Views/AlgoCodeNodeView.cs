@@ -11,7 +11,7 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
 
         public RectTransform RectTransform => transform as RectTransform;
 
-        public IAlgoCodeNodeView Parent => GetComponentInParent<AlgoCodeNodeView>();
+        public IAlgoCodeNodeView Parent => transform.parent ? transform.parent.GetComponentInParent<AlgoCodeNodeView>() : null;
 
         public virtual string Token
         {

@@ -70,6 +70,12 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
 
             AlgoCodeNodeViewDefinition viewDefinition = viewDefinitionLibrary.GetDefinition(tokenType);
 
+            // An operand with no definition gets no view.
+            if (!viewDefinition)
+            {
+                return;
+            }
+
             AlgoCodeNodeView view = viewDefinition.Prefab;
 
             // The enclosing view must implement IAlgoCodeNodeContainer; its current child count
@@ -117,6 +123,12 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
             bool isRoot = IsRoot(token);
 
             AlgoCodeNodeViewDefinition def = viewDefinitionLibrary.GetDefinition(token.Text);
+
+            // A non-root function with no definition gets no view, nor do its arguments.
+            if (!isRoot && !def)
+            {
+                return;
+            }
 
             IAlgoCodeNodeContainer container = isRoot ? rootView : viewNodeStack.Peek() as IAlgoCodeNodeContainer;
             AlgoCodeNodeView nodeView = isRoot
