@@ -72,6 +72,9 @@ namespace School.Tests.Stickers
             EngineLoop.Wait(1);
             Near(-4, -1, "Moon");
             Assert.Equal(new[] { "move", "end" }, log);
+            moon.SetTargetLocal(new Vector3(-3, 0));
+            EngineLoop.Wait(1);
+            Near(-2, 0, "Moon");
         }
 
         [Fact]
@@ -109,6 +112,16 @@ namespace School.Tests.Stickers
             Drag("Moon", -2, -1);
             Assert.Equal(1.5f, grown);
             Assert.Equal(1f, At("Moon").localScale.x);
+        }
+
+        [Fact]
+        public void ElementScaleReachesTheNestedDeskThroughItsOwnScale()
+        {
+            Start().SetElementScale(2);
+            EngineLoop.Wait(1);
+            Assert.Equal(2f, At("Moon").localScale.x);
+            Assert.Equal(1f, At("Box").localScale.x);
+            Assert.Equal(1f, At("Sun").localScale.x);
         }
 
         [Fact]

@@ -145,9 +145,18 @@ namespace TalreLin.School.Stickers.Views.Desktop
             this.elementScale = elementScale;
             foreach(Element element in elements)
             {
-                // Every element here needs a MovableScaler; without one GetComponent returns null
-                // and this throws.
-                element.GetComponent<MovableScaler>().SetNativeScale(elementScale, true);
+                // Nested canvases pass the scale on to their stickers, as in Add. Every other
+                // element here needs a MovableScaler; without one GetComponent returns null and
+                // this throws.
+                Container container = element.GetComponent<Container>();
+                if(container)
+                {
+                    container.SetElementScale(elementScale * subContainerScaleFactor);
+                }
+                else
+                {
+                    element.GetComponent<MovableScaler>().SetNativeScale(elementScale, true);
+                }
             }
             elementScaleOld = elementScale;
         }

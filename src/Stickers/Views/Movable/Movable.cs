@@ -69,21 +69,22 @@ namespace TalreLin.School.Stickers.Views.Movable
         private Vector3 originPosition;
         private Vector3 beginPosition;
         private Vector3 targetPosition;
+        private Vector3 targetLocalPosition;
         private Vector3 virtualPosition;
         private Vector3 toTransform;
 
         private void Update()
         {
             // While a local or reset target is active and no drag is running, the target is
-            // recomputed every frame as the origin plus the parent's movement since SetOrigin.
-            // Example: origin (1,0,0), parent moved from (0,0,0) to (2,0,0), so the target is
-            // (3,0,0).
+            // recomputed every frame: the local target through the parent, or the origin plus the
+            // parent's movement since SetOrigin. Example: origin (1,0,0), parent moved from
+            // (0,0,0) to (2,0,0), so the reset target is (3,0,0).
             if (targettingLocal || resetting)
             {
                 if (!dragging && transform.parent)
                 {
                     var parentDelta = transform.parent.position - parentOriginPosition;
-                    targetPosition = originPosition + parentDelta;
+                    targetPosition = targettingLocal ? transform.parent.TransformPoint(targetLocalPosition) : originPosition + parentDelta;
                 }
             }
 
@@ -266,6 +267,7 @@ namespace TalreLin.School.Stickers.Views.Movable
 
             // Must come after SetTarget, which clears this flag.
             targettingLocal = true;
+            targetLocalPosition = positionLocal;
         }
 
         /// <summary>

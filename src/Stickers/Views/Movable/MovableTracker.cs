@@ -7,7 +7,7 @@ namespace TalreLin.School.Stickers.Views.Movable
     /// Records the movable's world position while it moves, at most once per trackFrequency
     /// seconds, capped by count and by age.
     /// </summary>
-    [RequireComponent(typeof(MovableTracker))]
+    [RequireComponent(typeof(Movable))]
     public class MovableTracker : MonoBehaviour
     {
         [Header("Dependencies")]
