@@ -60,10 +60,9 @@ namespace TalreLin.School.Hub.Navigation
                     Debug.LogError("SplineDotDrawer need a Particule system if not in GL mode.");
                     return;
                 }
-                // The buffer is sized only on the first successful lookup, to the point count of
-                // that Draw.
-                particles = new ParticleSystem.Particle[points.Count];
             }
+            // The buffer is sized to the point count of each Draw.
+            particles = new ParticleSystem.Particle[points.Count];
         }
 
         private void DrawDotsWithParticleSystem()

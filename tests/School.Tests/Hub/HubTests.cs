@@ -131,6 +131,9 @@ namespace School.Tests.Hub
             Assert.True(particles.Length > 4);
             Assert.Equal(new Vector3(0, -800), particles[0].position);
             Assert.Equal(new Vector3(100, 800), particles[particles.Length - 1].position);
+            GameObject.Find("step3").transform.localPosition = new Vector3(100, 1600);
+            GameObject.Find("Map").GetComponent<MapSceneryLinker>().Refresh();
+            Assert.True(dots.particleCount > particles.Length);
             ScrollRect map = GameObject.Find("Map").GetComponent<ScrollRect>();
             float before = map.verticalNormalizedPosition;
             EngineInput.Drag(GameObject.Find("Map"), new Vector2(400, 0));
