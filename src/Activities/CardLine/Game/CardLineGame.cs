@@ -62,7 +62,7 @@ namespace TalreLin.School.Activities.CardLine.Game {
             timer.gameObject.SetActive(false);
 
             // Default
-            levelBundle = levelBundle ?? Resources.Load<LevelBundle>("LevelBundle");
+            levelBundle = levelBundle ? levelBundle : Resources.Load<LevelBundle>("LevelBundle");
             levelViewSystem.SetLevelBundle(levelBundle);
             levelViewSystem.onLevelSelected += OnLevelSelected;
             levelViewSystem.onBackToMainMenu += OnBackToMainMenu;
