@@ -222,9 +222,9 @@ namespace TalreLin.School.Hub.Digipad
             cells[currentDigitIdx++] = newGO;
 
             newGO.transform.localScale = Vector3.one;
-            var pos = (newGO.transform as RectTransform).localPosition;
+            var pos = newGO.transform.localPosition;
             pos.z = 0;
-            (newGO.transform as RectTransform).localPosition = pos;
+            newGO.transform.localPosition = pos;
 
             // Pressing 4 and then 2 gives 4 * 10 + 2 = 42.
             enteredCode *= 10;

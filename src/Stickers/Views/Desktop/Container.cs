@@ -105,7 +105,7 @@ namespace TalreLin.School.Stickers.Views.Desktop
                     // Sub-containers always point at the top-most canvas; when this one has no
                     // root it is itself the root of its children. Example: A holds B holds C;
                     // setting B's root to A gives C root A too.
-                    subContainers.ForEach(sc => sc.Root = (bool) root ? root : this);
+                    subContainers.ForEach(sc => sc.Root = root ? root : this);
                 }
             }
         }
@@ -163,9 +163,9 @@ namespace TalreLin.School.Stickers.Views.Desktop
 
         public float GetWidth()
         {
-            if((bool) widthProvider)
+            if(widthProvider)
             {
-                RectTransform c = (bool) widthProvider ? widthProvider : transform as RectTransform;
+                RectTransform c = widthProvider ? widthProvider : transform as RectTransform;
                 // Fraction of the root canvas width this rect covers, times the camera's visible
                 // world width. Example: orthographicSize 5 and aspect 1.6 give 16 units; a rect
                 // half the root width gives 8.
@@ -265,7 +265,7 @@ namespace TalreLin.School.Stickers.Views.Desktop
             if(container && !subContainers.Contains(container))
             {
                 container.Parent = this;
-                container.Root = (bool) root ? root : this;
+                container.Root = root ? root : this;
                 // Nested canvases show stickers smaller. Example: elementScale 1 and factor 0.5
                 // give the child 0.5 and a grandchild 0.25.
                 container.SetElementScale(elementScale * subContainerScaleFactor);
@@ -342,7 +342,7 @@ namespace TalreLin.School.Stickers.Views.Desktop
             // Tests the element's position point, not its bounds: it counts as inside once its
             // pivot falls within the width provider's rect, or this rect.
             return RectTransformUtility.RectangleContainsScreenPoint(
-                (bool) widthProvider ? widthProvider : GetComponent<RectTransform>(),
+                widthProvider ? widthProvider : GetComponent<RectTransform>(),
                 RectTransformUtility.WorldToScreenPoint(Camera, e.transform.position),
                 Camera);
         }
@@ -487,7 +487,7 @@ namespace TalreLin.School.Stickers.Views.Desktop
             e.transform.SetAsLastSibling();
             if(onElementMoveBegin != null)
             {
-                onElementMoveBegin(this, e.GetComponent<Element>(), p);
+                onElementMoveBegin(this, e, p);
             }
 
             // lastHit is the canvas the sticker is over, so roll-in and roll-out fire only when

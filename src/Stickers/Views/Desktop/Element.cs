@@ -105,10 +105,9 @@ namespace TalreLin.School.Stickers.Views.Desktop
         {
             // Same width rule as Container.GetWidth: this rect's share of the root canvas width,
             // times the main camera's visible world width.
-            RectTransform c = (bool) widthProvider ? widthProvider : transform as RectTransform;
+            RectTransform c = widthProvider ? widthProvider : transform as RectTransform;
             float p = c.rect.width / (c.root as RectTransform).rect.width;
-            float h = Camera.main.orthographicSize * 2f * Camera.main.aspect * p;
-            return h;
+            return Camera.main.orthographicSize * 2f * Camera.main.aspect * p;
             
         }
     }

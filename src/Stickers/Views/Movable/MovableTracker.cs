@@ -29,7 +29,9 @@ namespace TalreLin.School.Stickers.Views.Movable
 
         private void Start()
         {
-            Movable held = movable; movable = null; SetMovable(held);
+            Movable held = movable;
+            movable = null;
+            SetMovable(held);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
             get { return ActionContainer.transform.childCount; }
         }
 
-        public override int ChildrenCount => base.ChildrenCount + GetChildren<AlgoCodeNodeView>((actionContainer.transform as RectTransform)).Count();
+        public override int ChildrenCount => base.ChildrenCount + GetChildren<AlgoCodeNodeView>(ActionContainer).Count();
 
         /// <summary>
         /// Parameter slots fill first, then everything goes to the action container. The index

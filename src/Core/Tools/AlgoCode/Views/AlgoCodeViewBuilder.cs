@@ -66,9 +66,9 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
 
             // Identifiers look up a definition by their own text; every other operand shares the
             // "Value" definition.
-            string tokenType = token.Type == TokenType.Identifier ? token.Text : ValueToken;
+            string definitionName = token.Type == TokenType.Identifier ? token.Text : ValueToken;
 
-            AlgoCodeNodeViewDefinition viewDefinition = viewDefinitionLibrary.GetDefinition(tokenType);
+            AlgoCodeNodeViewDefinition viewDefinition = viewDefinitionLibrary.GetDefinition(definitionName);
 
             // An operand with no definition gets no view.
             if (!viewDefinition)
@@ -76,13 +76,11 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
                 return;
             }
 
-            AlgoCodeNodeView view = viewDefinition.Prefab;
-
             // The enclosing view must implement IAlgoCodeNodeContainer; its current child count
             // picks the slot.
             IAlgoCodeNodeContainer parent = viewNodeStack.Peek() as IAlgoCodeNodeContainer;
 
-            AlgoCodeNodeView nodeView = instantiator.InstantiatePrefabForComponent<AlgoCodeNodeView>(view,
+            AlgoCodeNodeView nodeView = instantiator.InstantiatePrefabForComponent<AlgoCodeNodeView>(viewDefinition.Prefab,
                 parent.GetContainer());
 
             // The operand's own text is displayed, not the shared Value token.
@@ -183,9 +181,9 @@ namespace TalreLin.School.Core.Tools.AlgoCode.Views
             nodeStack.Clear();
             viewNodeStack.Clear();
             
-            foreach (Transform children in rootView.ActionContainer)
+            foreach (Transform child in rootView.ActionContainer)
             {
-                UnityEngine.Object.Destroy(children.gameObject);
+                UnityEngine.Object.Destroy(child.gameObject);
             }
 
             // rootView is the parent for top-level nodes that are not wrapped in Do or Sequence.
