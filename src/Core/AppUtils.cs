@@ -5,7 +5,7 @@ namespace TalreLin.School
     public static class AppUtils
     {
         /// <summary>True in the frame the key goes down.</summary>
-        public static bool CrthTouchDown(KeyCode key)
+        public static bool KeyDown(KeyCode key)
         {
             return Input.GetKeyDown(key);
         }

@@ -89,8 +89,8 @@ namespace TalreLin.School.App.Installers
                 if (File.Exists(path))
                 {
                     Debug.Log("Dumping " + path + ":");
-                    string shortPath = File.ReadAllText(path);
-                    Log(shortPath);
+                    string content = File.ReadAllText(path);
+                    Log(content);
                 }
                 else
                 {

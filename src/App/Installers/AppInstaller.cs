@@ -337,7 +337,7 @@ namespace TalreLin.School.App.Installers
             touchManager.Tick();
             NbrSoundMgr.Update();
 
-            if (AppUtils.CrthTouchDown(KeyCode.Space))
+            if (AppUtils.KeyDown(KeyCode.Space))
             {
                 // Each detected press flips fullscreen on or off.
                 Screen.fullScreen = !Screen.fullScreen;

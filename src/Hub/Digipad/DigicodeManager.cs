@@ -278,7 +278,7 @@ namespace TalreLin.School.Hub.Digipad
         {
             bool teacherCode = isTeacherCode; // read before SetProfCode(false) clears it
             // Stays true only when no code matched; analytics reports the opposite as right_code.
-            bool shouldAnalyse = true;
+            bool wrongCode = true;
 
             if (!isTeacherCode)
             {
@@ -286,7 +286,7 @@ namespace TalreLin.School.Hub.Digipad
 
                 if (session != null)
                 {
-                    shouldAnalyse = false;
+                    wrongCode = false;
 
                     found = true;
                     // Read before the change, because the callback runs after the transition and
@@ -314,7 +314,7 @@ namespace TalreLin.School.Hub.Digipad
             }
             else if (teacherMode.TryToActivate(enteredCode))
             {
-                shouldAnalyse = false;
+                wrongCode = false;
                 found = true;
 
                 // The skin reset runs only when something is subscribed, and Init always
@@ -329,7 +329,7 @@ namespace TalreLin.School.Hub.Digipad
                 SetProfCode(false);
             }
 
-            if (shouldAnalyse)
+            if (wrongCode)
             {
                 digipadAnimator.SetTrigger("Error");
 
@@ -338,7 +338,7 @@ namespace TalreLin.School.Hub.Digipad
             }
 
             // Every attempt is logged, whether it succeeds or fails.
-            analytics.LogEvent("Verify Banana Code", new Dictionary<string, object>() { { "right_code", !shouldAnalyse }, { "teacher_code", teacherCode } });
+            analytics.LogEvent("Verify Banana Code", new Dictionary<string, object>() { { "right_code", !wrongCode }, { "teacher_code", teacherCode } });
         }
 
         public void Hide( float speedMultiplicator = 1 )

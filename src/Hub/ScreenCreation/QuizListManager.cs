@@ -57,10 +57,10 @@ namespace TalreLin.School.Hub.ScreenCreation
 				StatusInfo.FromPath.AllUsedQuizzesInLDList, () => status.AllUsedQuizInLDListScroll = quizzListScrollRect.verticalNormalizedPosition,
 				true, status.ToggleActivity, status.GetToggleActivityState);
 			
-			InitTiggers();
+			InitTriggers();
 		}
 
-		private void InitTiggers()
+		private void InitTriggers()
 		{
 			var openQuiz = new EventTrigger.Entry();
 			openQuiz.eventID = EventTriggerType.PointerClick;
